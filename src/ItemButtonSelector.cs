@@ -1,0 +1,36 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Item button; it hides itself after use, so each item can be given only once.
+/// </summary>
+public class ItemButtonSelector : MonoBehaviour
+{
+    public int coreNum;
+    public Button btn;
+    public CombatRunner cr;
+    public GameObject uwuNuzzlesURawrXDHahaButWhatif_Questionmark__Questionmark__Questionmark_OWOsnoottwitches;
+    
+    void onClonk()
+    {
+
+        if (cr.lookinForLove)
+        {
+            cr.doItem(coreNum);
+            // UIInterface sets this field to the button's own object.
+            uwuNuzzlesURawrXDHahaButWhatif_Questionmark__Questionmark__Questionmark_OWOsnoottwitches.SetActive(false);
+        }
+
+    }
+    // Start is called before the first frame update
+    void Start()
+    {
+        btn.onClick.AddListener(onClonk);
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+}

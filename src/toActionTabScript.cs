@@ -1,0 +1,37 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Events;
+
+public class toActionTabScript : MonoBehaviour
+{
+
+    public Button b;
+
+    public GameObject actionTab;
+    public GameObject itemTab;
+
+    /// <summary>
+    /// Swaps the world positions of the two tabs, so clicking again swaps them back.
+    /// </summary>
+    void onClonk(){
+        float tempXAct = actionTab.transform.position.x;
+        float tempXIt = itemTab.transform.position.x;
+        float tempYAct = actionTab.transform.position.y;
+        float tempYIt = itemTab.transform.position.y;
+
+        actionTab.transform.position = new Vector2(tempXIt, tempYIt);
+        itemTab.transform.position = new Vector2(tempXAct, tempYAct);
+    }
+
+    void Start()
+    {
+        // Reads b's own Button component, which is the same object as b.
+        b.GetComponent<Button>().onClick.AddListener(onClonk);
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+}
