@@ -310,12 +310,10 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour { }
 
-    public class Renderer : Component
+    public class SpriteRenderer : Component
     {
         public bool enabled = true;
     }
-
-    public class SpriteRenderer : Renderer { }
 
     public class Canvas : Behaviour { }
 
