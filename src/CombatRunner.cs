@@ -66,7 +66,7 @@ public class CombatRunner : MonoBehaviour
     
 
     /// <summary>
-    /// Buttons are only built once per runner, so a later fight reuses the first fight's buttons.
+    /// Buttons are built once per fight, at its first menu; setUpCombat clears the last fight's.
     /// </summary>
     bool haveButtsLikeImLowkeyPACKINinhereLikeDamn = false;
     void dispButtons()
@@ -125,9 +125,18 @@ public class CombatRunner : MonoBehaviour
 
     public void setUpCombat(Enemy _ene, PlayerMove[] _pMoves, Item[] _items)
     {
-        // deadItems is reset here, while the flag that gates button creation in dispButtons is
-        // not.
+        // deadItems, the flag that gates button creation in dispButtons and the last fight's
+        // buttons are reset here.
         deadItems = new int[0];
+        haveButtsLikeImLowkeyPACKINinhereLikeDamn = false;
+        foreach (ActionButtonSelector b in ui.actionScroll.GetComponentsInChildren<ActionButtonSelector>(true))
+        {
+            Destroy(b.gameObject);
+        }
+        foreach (ItemButtonSelector b in ui.itemScroll.GetComponentsInChildren<ItemButtonSelector>(true))
+        {
+            Destroy(b.gameObject);
+        }
 
         isCombat = true;
         pom.stop();

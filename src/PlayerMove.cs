@@ -134,7 +134,7 @@ public class PlayerMove
         }
 
         cr.deltaValues(op, c, con, cl, s, i);
-        // The list is queued with 14 while pointCode is set to 17; EnemyMove uses the same split
+        // The list is queued with 14, the code that pointCode is set to; EnemyMove does the same
         // with 16.
         ui.loadSayBlockArray(this.text, 14);
 
@@ -299,7 +299,7 @@ public class EnemyMove {
         }
 
         cr.deltaValues(op, c, con, cl, 0, 0);
-        ui.loadSayBlockArray(this.text, 14);
+        ui.loadSayBlockArray(this.text, 16);
         cr.pointCode = 16;
 
         this.text = holdText;

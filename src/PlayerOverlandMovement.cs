@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -27,6 +29,19 @@ public class PlayerOverlandMovement : MonoBehaviour
     public UIInterface uii;
     private float xVel = 0;
     private float yVel = 0;
+    // A press or release shows in one frame only, which may have no physics step, so FixedUpdate
+    // compares the keys held now with those held at its last step.
+    private HashSet<KeyCode> held = new HashSet<KeyCode>();
+
+    bool keyDown(KeyCode key)
+    {
+        return Input.GetKey(key) && !held.Contains(key);
+    }
+
+    bool keyUp(KeyCode key)
+    {
+        return !Input.GetKey(key) && held.Contains(key);
+    }
 
     [YarnCommand("finishConvo")]
     public void finishConvo()
@@ -86,37 +101,37 @@ public class PlayerOverlandMovement : MonoBehaviour
             // else branch.
             if (goVar && !dia.IsDialogueRunning)
             {
-                if (Input.GetKeyDown(KeyCode.W))
+                if (keyDown(KeyCode.W))
                 {
                     yVel = 1;
                 }
-                if (Input.GetKeyDown(KeyCode.S))
+                if (keyDown(KeyCode.S))
                 {
                     yVel = -1;
                 }
-                if (Input.GetKeyDown(KeyCode.A))
+                if (keyDown(KeyCode.A))
                 {
                     xVel = -1;
                 }
-                if (Input.GetKeyDown(KeyCode.D))
+                if (keyDown(KeyCode.D))
                 {
                     xVel = 1;
                 }
                 // A key release only clears its axis if that key set it, so releasing W after
                 // pressing S keeps moving down.
-                if (Input.GetKeyUp(KeyCode.W) && yVel == 1)
+                if (keyUp(KeyCode.W) && yVel == 1)
                 {
                     yVel = 0;
                 }
-                if (Input.GetKeyUp(KeyCode.S) && yVel == -1)
+                if (keyUp(KeyCode.S) && yVel == -1)
                 {
                     yVel = 0;
                 }
-                if (Input.GetKeyUp(KeyCode.A) && xVel == -1)
+                if (keyUp(KeyCode.A) && xVel == -1)
                 {
                     xVel = 0;
                 }
-                if (Input.GetKeyUp(KeyCode.D) && xVel == 1)
+                if (keyUp(KeyCode.D) && xVel == 1)
                 {
                     xVel = 0;
                 }
@@ -127,12 +142,12 @@ public class PlayerOverlandMovement : MonoBehaviour
                     yVel = 0;
                 }
 
-                // GetKeyDown is true only on the press frame, so these direction flags pulse
-                // rather than hold.
-                playerOverlandMovement.SetBool("Up", Input.GetKeyDown(KeyCode.W));
-                playerOverlandMovement.SetBool("Down", Input.GetKeyDown(KeyCode.S));
-                playerOverlandMovement.SetBool("Left", Input.GetKeyDown(KeyCode.A));
-                playerOverlandMovement.SetBool("Right", Input.GetKeyDown(KeyCode.D));
+                // keyDown is true only at the first step after the press, so these direction flags
+                // pulse rather than hold.
+                playerOverlandMovement.SetBool("Up", keyDown(KeyCode.W));
+                playerOverlandMovement.SetBool("Down", keyDown(KeyCode.S));
+                playerOverlandMovement.SetBool("Left", keyDown(KeyCode.A));
+                playerOverlandMovement.SetBool("Right", keyDown(KeyCode.D));
                 if(yVel != 0 || xVel != 0)
                 {
                     playerOverlandMovement.SetBool("Moving", true);
@@ -160,6 +175,7 @@ public class PlayerOverlandMovement : MonoBehaviour
                 playerRigidBody.velocity = new Vector2(0, 0);
             }
         }
+        held = new HashSet<KeyCode>(new[] { KeyCode.W, KeyCode.A, KeyCode.S, KeyCode.D }.Where(Input.GetKey));
 
 
     }

@@ -89,7 +89,7 @@ public class UIInterface : MonoBehaviour
     SayBlock[] blocks;
     int onBlock;
     /// <summary>
-    /// endAct is never assigned from the callers' argument, so nextSayBlock always returns -1.
+    /// The action code loaded with the queue; nextSayBlock returns it once the queue ends.
     /// </summary>
     int endAct = -1;
     public bool isBlockStack()
@@ -107,6 +107,7 @@ public class UIInterface : MonoBehaviour
     public void loadSayBlockArrayOVERWRITECURRENT(SayBlock[] _blocks, int _endAct)
     {
         blocks = _blocks;
+        endAct = _endAct;
         onBlock = -1;
         blockStack = true;
         nextSayBlock();
@@ -159,9 +160,8 @@ public class UIInterface : MonoBehaviour
     }
     public void displayOpinion(float c)
     {
-        // Opinion is clamped to -100 to 100, but only the 0 to 100 part maps between minOP and
-        // maxOP; negative values land left of minOP.
-        c = c < -100 ? -100 : c;
+        // Opinion is clamped to 0 to 100, which maps between minOP and maxOP.
+        c = c < 0 ? 0 : c;
         c = c > 100 ? 100 : c;
         float dist = maxOP.transform.position.x - minOP.transform.position.x;
 

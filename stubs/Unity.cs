@@ -34,7 +34,7 @@ namespace UnityEngine
 
     public static class Time
     {
-        /// <summary>Every frame lasts 1/50 of a second.</summary>
+        /// <summary>A frame lasts 1/50 of a second, as a physics step does, unless the host sets another length.</summary>
         public static float deltaTime = 0.02f;
     }
 
@@ -49,6 +49,7 @@ namespace UnityEngine
         static HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
 
         public static bool anyKey { get { return held.Count > 0; } }
+        public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 
@@ -97,6 +98,12 @@ namespace UnityEngine
                 }
             }
             return copy;
+        }
+
+        /// <summary>Takes the object, with its children, out of the scene at once.</summary>
+        public static void Destroy(GameObject obj)
+        {
+            (obj.parent == null ? Engine.roots : obj.parent.children).Remove(obj);
         }
     }
 
@@ -162,6 +169,11 @@ namespace UnityEngine
         public T[] GetComponents<T>() where T : Component { return components.OfType<T>().ToArray(); }
         public T GetComponent<T>() where T : Component { return components.OfType<T>().FirstOrDefault(); }
 
+        public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
+        {
+            return Engine.Tree(this).Where(o => includeInactive || o.activeInHierarchy).SelectMany(o => o.GetComponents<T>()).ToArray();
+        }
+
         /// <summary>Looks at the object itself first, then its children.</summary>
         public T GetComponentInChildren<T>() where T : Component
         {
@@ -208,6 +220,8 @@ namespace UnityEngine
     public static class Engine
     {
         internal static readonly List<GameObject> roots = new List<GameObject>();
+        const float physicsStep = 0.02f;
+        static float physicsTime;
 
         /// <summary>Every object of the running scene, parents before their children.</summary>
         public static IEnumerable<GameObject> All()
@@ -215,7 +229,7 @@ namespace UnityEngine
             return roots.ToArray().SelectMany(Tree);
         }
 
-        static IEnumerable<GameObject> Tree(GameObject o)
+        internal static IEnumerable<GameObject> Tree(GameObject o)
         {
             return new[] { o }.Concat(o.children.ToArray().SelectMany(Tree));
         }
@@ -230,25 +244,30 @@ namespace UnityEngine
         public static void Clear()
         {
             roots.Clear();
+            physicsTime = 0;
             Input.Clear();
             SceneManagement.SceneManager.loaded = null;
         }
 
         /// <summary>
-        /// One frame: Start for components that have not started, FixedUpdate, each Rigidbody2D
-        /// moved by its velocity, Update, then Start for what this frame made.
+        /// One frame: Start for components that have not started, then for each physics step of
+        /// 1/50 second that the frames have reached FixedUpdate and each Rigidbody2D moved by its
+        /// velocity, then Update, then Start for what this frame made.
         /// </summary>
         public static void Frame()
         {
             Input.NextFrame();
             StartAll();
-            foreach (Component c in Running())
+            for (physicsTime += Time.deltaTime; physicsTime >= physicsStep; physicsTime -= physicsStep)
             {
-                Call(c, "FixedUpdate");
-            }
-            foreach (Rigidbody2D rb in Running().OfType<Rigidbody2D>())
-            {
-                rb.position = new Vector2(rb.position.x + rb.velocity.x * Time.deltaTime, rb.position.y + rb.velocity.y * Time.deltaTime);
+                foreach (Component c in Running())
+                {
+                    Call(c, "FixedUpdate");
+                }
+                foreach (Rigidbody2D rb in Running().OfType<Rigidbody2D>())
+                {
+                    rb.position = new Vector2(rb.position.x + rb.velocity.x * physicsStep, rb.position.y + rb.velocity.y * physicsStep);
+                }
             }
             foreach (Component c in Running())
             {

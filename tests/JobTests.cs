@@ -19,6 +19,7 @@ public class JobTests
     public JobTests()
     {
         Console.SetOut(output);
+        Time.deltaTime = 0.02f;
     }
 
     static T Find<T>(string name) where T : Component
@@ -61,6 +62,17 @@ public class JobTests
         Play();
         Assert.True(Menu());
         Assert.Equal(new[] { "Compliment", "Nervous Tick", "Hat (gift)", "Gum", "Continue" }, Host.Clickable().Take(5));
+    }
+
+    [Fact]
+    public void ALaterFightShowsOnlyItsOwnButtons()
+    {
+        Host.Load("test");
+        Play();
+        SayBlock[] line = { new SayBlock("", "...") };
+        Runner.setUpCombat(new Enemy("E", line, line, new EnemyMove[0], 0), new[] { new PlayerMove("Wave", new Effect(0, 0), line, new Reply[0]) }, new Item[0]);
+        Play();
+        Assert.Equal(new[] { "Wave", "Continue", "Actions", "Items" }, Host.Clickable());
     }
 
     [Fact]
@@ -172,6 +184,20 @@ public class JobTests
     }
 
     [Fact]
+    public void APressOrReleaseInAFrameWithNoPhysicsStepIsSeenAtTheNextStep()
+    {
+        Host.Load("overland");
+        Rigidbody2D rb = Find<Rigidbody2D>("Player");
+        Time.deltaTime = 0.01f; // every other frame has no physics step
+        Host.Run("press D");
+        Host.Run("press W");
+        Assert.Equal(new Vector2(5, 5), rb.velocity);
+        Host.Run("release D");
+        Host.Run("wait 1");
+        Assert.Equal(new Vector2(0, 5), rb.velocity);
+    }
+
+    [Fact]
     public void TouchingAnNpcTwiceStartsItsNodeOnce()
     {
         Host.Load("overland");
@@ -240,6 +266,8 @@ public class JobTests
         Host.Load("test");
         Assert.True(Ui.can.enabled);
         Assert.Equal(new[] { "Arnold", "Oh, hai, YN!" }, new[] { Ui.nameBox.text, Ui.dialog.text });
+        Ui.nextSayBlock();
+        Assert.Equal(1, Ui.nextSayBlock());
     }
 
     [Fact]
