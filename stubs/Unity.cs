@@ -41,28 +41,19 @@ namespace UnityEngine
     public enum KeyCode { W, A, S, D }
 
     /// <summary>
-    /// A key's down and up are seen in the one frame after the host pressed or released it.
+    /// The keys that the host holds down.
     /// </summary>
     public static class Input
     {
-        static HashSet<KeyCode> held = new HashSet<KeyCode>(), pressed = new HashSet<KeyCode>(), released = new HashSet<KeyCode>();
-        static HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        static HashSet<KeyCode> held = new HashSet<KeyCode>();
 
         public static bool anyKey { get { return held.Count > 0; } }
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
-        public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 
-        public static void Press(KeyCode key) { held.Add(key); pressed.Add(key); }
-        public static void Release(KeyCode key) { held.Remove(key); released.Add(key); }
+        public static void Press(KeyCode key) { held.Add(key); }
+        public static void Release(KeyCode key) { held.Remove(key); }
 
-        internal static void NextFrame()
-        {
-            down = pressed; up = released;
-            pressed = new HashSet<KeyCode>(); released = new HashSet<KeyCode>();
-        }
-
-        internal static void Clear() { held.Clear(); pressed.Clear(); released.Clear(); NextFrame(); }
+        internal static void Clear() { held.Clear(); }
     }
 
     public class Object
@@ -256,7 +247,6 @@ namespace UnityEngine
         /// </summary>
         public static void Frame()
         {
-            Input.NextFrame();
             StartAll();
             for (physicsTime += Time.deltaTime; physicsTime >= physicsStep; physicsTime -= physicsStep)
             {
