@@ -12,7 +12,7 @@ public class ActionButtonSelector : MonoBehaviour
     void onClonk()
     {
 
-        if (cr.lookinForLove)
+        if (cr.awaitingChoice)
         {
             cr.doAction(coreNum);
         }

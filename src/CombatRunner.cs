@@ -25,7 +25,7 @@ public class CombatRunner : MonoBehaviour
     public UIInterface ui;
     public int pointCode;
     public int arg;
-    public bool lookinForLove;
+    public bool awaitingChoice;
     public bool isCombat;
 
     public DialogueRunner dia;
@@ -68,13 +68,13 @@ public class CombatRunner : MonoBehaviour
     /// <summary>
     /// Buttons are built once per fight, at its first menu; setUpCombat clears the last fight's.
     /// </summary>
-    bool haveButtsLikeImLowkeyPACKINinhereLikeDamn = false;
+    bool haveButtons = false;
     void dispButtons()
     {
-        if(!haveButtsLikeImLowkeyPACKINinhereLikeDamn)
+        if(!haveButtons)
         {
             
-            haveButtsLikeImLowkeyPACKINinhereLikeDamn = true;
+            haveButtons = true;
             for (int a = 0; a < pMoves.Length; a++)
             {
                 ui.addActionButton(pMoves[a], a, this);
@@ -120,7 +120,7 @@ public class CombatRunner : MonoBehaviour
 
         ui.textDisp("", "Select an Action or Item \n Mind your stats on the right.");
 
-        lookinForLove = true;
+        awaitingChoice = true;
     }
 
     public void setUpCombat(Enemy _ene, PlayerMove[] _pMoves, Item[] _items)
@@ -128,7 +128,7 @@ public class CombatRunner : MonoBehaviour
         // deadItems, the flag that gates button creation in dispButtons and the last fight's
         // buttons are reset here.
         deadItems = new int[0];
-        haveButtsLikeImLowkeyPACKINinhereLikeDamn = false;
+        haveButtons = false;
         foreach (ActionButtonSelector b in ui.actionScroll.GetComponentsInChildren<ActionButtonSelector>(true))
         {
             Destroy(b.gameObject);
@@ -247,7 +247,7 @@ public class CombatRunner : MonoBehaviour
                     // succeeds.
                     if (pItems[arg].exe(this, ui))
                     {
-                        lookinForLove = false;
+                        awaitingChoice = false;
                     }
                     // The item is marked used even when exe fails for lack of stats.
                     killItem(arg);
@@ -255,7 +255,7 @@ public class CombatRunner : MonoBehaviour
                 case 12:
                     if (pMoves[arg].exe(this, ui))
                     {
-                        lookinForLove = false;
+                        awaitingChoice = false;
                     }
                     break;
                 case 13:

@@ -14,7 +14,7 @@ public class ItemButtonSelector : MonoBehaviour
     void onClonk()
     {
 
-        if (cr.lookinForLove)
+        if (cr.awaitingChoice)
         {
             cr.doItem(coreNum);
             // UIInterface sets this field to the button's own object.

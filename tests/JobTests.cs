@@ -34,7 +34,7 @@ public class JobTests
     static void Play()
     {
         CombatRunner cr = Runner;
-        for (int i = 0; i < 100 && SceneManager.loaded == null && cr.isCombat && !(cr.lookinForLove && !cr.ui.isBlockStack()); i++)
+        for (int i = 0; i < 100 && SceneManager.loaded == null && cr.isCombat && !(cr.awaitingChoice && !cr.ui.isBlockStack()); i++)
         {
             Host.Run(cr.ui.isBlockStack() ? "click Continue" : "wait 1");
         }
