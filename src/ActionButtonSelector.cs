@@ -9,7 +9,7 @@ public class ActionButtonSelector : MonoBehaviour
     public int coreNum;
     public Button btn;
     public CombatRunner cr;
-    void onClonk()
+    void onClick()
     {
 
         if (cr.awaitingChoice)
@@ -21,7 +21,7 @@ public class ActionButtonSelector : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        btn.onClick.AddListener(onClonk);
+        btn.onClick.AddListener(onClick);
     }
 
     // Update is called once per frame

@@ -9,23 +9,23 @@ public class ItemButtonSelector : MonoBehaviour
     public int coreNum;
     public Button btn;
     public CombatRunner cr;
-    public GameObject uwuNuzzlesURawrXDHahaButWhatif_Questionmark__Questionmark__Questionmark_OWOsnoottwitches;
+    public GameObject buttonObject;
     
-    void onClonk()
+    void onClick()
     {
 
         if (cr.awaitingChoice)
         {
             cr.doItem(coreNum);
             // UIInterface sets this field to the button's own object.
-            uwuNuzzlesURawrXDHahaButWhatif_Questionmark__Questionmark__Questionmark_OWOsnoottwitches.SetActive(false);
+            buttonObject.SetActive(false);
         }
 
     }
     // Start is called before the first frame update
     void Start()
     {
-        btn.onClick.AddListener(onClonk);
+        btn.onClick.AddListener(onClick);
     }
 
     // Update is called once per frame

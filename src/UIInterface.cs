@@ -80,7 +80,7 @@ public class UIInterface : MonoBehaviour
 
         btn.GetComponent<ItemButtonSelector>().cr = cr;
 
-        btn.GetComponent<ItemButtonSelector>().uwuNuzzlesURawrXDHahaButWhatif_Questionmark__Questionmark__Questionmark_OWOsnoottwitches = btn;
+        btn.GetComponent<ItemButtonSelector>().buttonObject = btn;
 
     }
 

@@ -11,12 +11,12 @@ public class continueSayBlockButton : MonoBehaviour
     /// <summary>
     /// Moves the dialogue UI on to the next queued line.
     /// </summary>
-    private void tfwuclickyclick(){
+    private void onClick(){
         ui.nextSayBlock();
     }
     void Start()
     {
-        btn.onClick.AddListener(tfwuclickyclick);
+        btn.onClick.AddListener(onClick);
     }
 
     // Update is called once per frame

@@ -13,7 +13,7 @@ public class toActionTabScript : MonoBehaviour
     /// <summary>
     /// Swaps the world positions of the two tabs, so clicking again swaps them back.
     /// </summary>
-    void onClonk(){
+    void onClick(){
         float tempXAct = actionTab.transform.position.x;
         float tempXIt = itemTab.transform.position.x;
         float tempYAct = actionTab.transform.position.y;
@@ -26,7 +26,7 @@ public class toActionTabScript : MonoBehaviour
     void Start()
     {
         // Reads b's own Button component, which is the same object as b.
-        b.GetComponent<Button>().onClick.AddListener(onClonk);
+        b.GetComponent<Button>().onClick.AddListener(onClick);
     }
 
     // Update is called once per frame

@@ -13,7 +13,7 @@ public class toItemTabScript : MonoBehaviour
     /// <summary>
     /// Same swap as the action-tab button: either button toggles which tab sits in front.
     /// </summary>
-    void onClonk(){
+    void onClick(){
         float tempXAct = actionTab.transform.position.x;
         float tempXIt = itemTab.transform.position.x;
         float tempYAct = actionTab.transform.position.y;
@@ -26,7 +26,7 @@ public class toItemTabScript : MonoBehaviour
     void Start()
     {
         // Each click swaps again, so the tabs trade places on every press.
-        b.GetComponent<Button>().onClick.AddListener(onClonk);
+        b.GetComponent<Button>().onClick.AddListener(onClick);
 
     }
 
