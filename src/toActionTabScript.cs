@@ -25,8 +25,7 @@ public class toActionTabScript : MonoBehaviour
 
     void Start()
     {
-        // Reads b's own Button component, which is the same object as b.
-        b.GetComponent<Button>().onClick.AddListener(onClick);
+        b.onClick.AddListener(onClick);
     }
 
     // Update is called once per frame

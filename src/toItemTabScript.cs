@@ -26,7 +26,7 @@ public class toItemTabScript : MonoBehaviour
     void Start()
     {
         // Each click swaps again, so the tabs trade places on every press.
-        b.GetComponent<Button>().onClick.AddListener(onClick);
+        b.onClick.AddListener(onClick);
 
     }
 
