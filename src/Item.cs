@@ -65,7 +65,7 @@ public class Item
 
     public bool exe(CombatRunner cr, UIInterface ui)
     {
-        SayBlock[] op = text;
+        SayBlock[] holdText = text;
         // Each getVal call may roll a new value, so each one is read once and reused for both the
         // message and the change.
         int co = coolEffect.getVal();
@@ -109,7 +109,7 @@ public class Item
         }
         Debug.Log("first el: "+text[0].txt);
 
-        int op2 = opEffect.getVal();
+        int op = opEffect.getVal();
         int s = serSilEffect.getVal();
         int c = cynIdlEffect.getVal();
 
@@ -123,20 +123,20 @@ public class Item
             string sel = c > 0 ? "Cynical" : "Idealism";
             text = addIn(text, new SayBlock("", sel + " increased by " + Mathf.Abs(c) + "."));
         }
-        if (op2 != 0)
+        if (op != 0)
         {
-            string sel = op2 > 0 ? " increased " : " decreased ";
-            text = addIn(text, new SayBlock("", "Opinion " + sel + " by " + Mathf.Abs(op2) + ".", op2 > 0 ? 1 : -1));
+            string sel = op > 0 ? " increased " : " decreased ";
+            text = addIn(text, new SayBlock("", "Opinion " + sel + " by " + Mathf.Abs(op) + ".", op > 0 ? 1 : -1));
         }
 
         
 
-        cr.deltaValues(op2, co, con, cle, s, c);
+        cr.deltaValues(op, co, con, cle, s, c);
         ui.loadSayBlockArray(text, 13);
         cr.pointCode = 13;
         // Restores the base lines so the appended stat messages do not build up over repeated
         // uses.
-        text = op;
+        text = holdText;
         return true;
     }
     public void doReply(CombatRunner cr, UIInterface ui, Enemy ene)
