@@ -10,7 +10,7 @@ public class Erica : EnemyDataWrapper
     {
         SayBlock[] a, b, d;
         // A zero Effect shared as the no-change value for unused stat slots.
-        Effect portion = new Effect(0, 0);
+        Effect noEffect = new Effect(0, 0);
         /*ERICA DIALOGUE*/
         EnemyMove e0, e1, e2, e3;
         a = new SayBlock[4];
@@ -19,27 +19,27 @@ public class Erica : EnemyDataWrapper
         a[2] = new SayBlock("You", "Uh, some.... goblin eyes.");
         a[3] = new SayBlock("Erica", "Oh. Huh.");
 
-        e0= new EnemyMove(a, portion, new Effect(-14,-10), new Effect(-6,-3), new Effect(-6,-3));
+        e0= new EnemyMove(a, noEffect, new Effect(-14,-10), new Effect(-6,-3), new Effect(-6,-3));
 
         b = new SayBlock[3];
         b[0] = new SayBlock("Erica", "I love your cape, where'd you get it?");
         b[1] = new SayBlock("You", "Thanks, you too!");
         b[2] = new SayBlock("You", "Uh, wait...");
-        e1= new EnemyMove(b, new Effect(-10,-5), new Effect(-10,-5), portion, portion);
+        e1= new EnemyMove(b, new Effect(-10,-5), new Effect(-10,-5), noEffect, noEffect);
         // Reassigning a creates a new array, so e0 keeps its own lines.
         a = new SayBlock[4];
         a[0] = new SayBlock("Erica", "So you live up the road?");
         a[1] = new SayBlock("Erica", "I didn't know there was a town out there.");
         a[2] = new SayBlock("You", "Uh, th-there isn't.");
         a[3] = new SayBlock("Erica", "... So you live in the cave, huh?");
-        e2 = new EnemyMove(a, portion, new Effect(-20, -1), portion, portion);
+        e2 = new EnemyMove(a, noEffect, new Effect(-20, -1), noEffect, noEffect);
 
         d = new SayBlock[4];
         d[0] = new SayBlock("Erica", "...");
         d[1] = new SayBlock("You", "Uh, so how's... your, uh. Work.");
         d[2] = new SayBlock("Erica", "Ya know. Good.");
         d[3] = new SayBlock("You", "Nice...");
-        e3 = new EnemyMove(d, portion, new Effect(-14, -11), new Effect(-5,0), new Effect(-5,0));
+        e3 = new EnemyMove(d, noEffect, new Effect(-14, -11), new Effect(-5,0), new Effect(-5,0));
         /*END ERICA DIALOGUE*/
 
         a = new SayBlock[3];

@@ -59,8 +59,8 @@ public class Item
 
     public Item(string _name, Effect _op, SayBlock[] _text, Reply[] _replys)
     {
-        Effect portion = new Effect(0, 0);
-        constBody(_name, _op, portion, portion, portion, portion, portion, _text, _replys);
+        Effect noEffect = new Effect(0, 0);
+        constBody(_name, _op, noEffect, noEffect, noEffect, noEffect, noEffect, _text, _replys);
     }
 
     public bool exe(CombatRunner cr, UIInterface ui)

@@ -49,9 +49,9 @@ public class PlayerDataWrapper : MonoBehaviour
         r1[0] = new Reply(txt4, 0, 80);
         r1[1] = new Reply(txt5, 81, 100);
 
-        Effect portion = new Effect(0, 0);
+        Effect noEffect = new Effect(0, 0);
         // Effect order: opinion, cool, confidence, cleverness, silly/serious, cynical/idealistic.
-        m1 = new PlayerMove("Nervous Tick", new Effect(-10, -5), new Effect(20, 25), new Effect(0, 5), new Effect (0, 5), portion, portion, txt3, r1);
+        m1 = new PlayerMove("Nervous Tick", new Effect(-10, -5), new Effect(20, 25), new Effect(0, 5), new Effect (0, 5), noEffect, noEffect, txt3, r1);
         /*End NERVOUS TICK*/
         /*START HAT*/
         Item i0;

@@ -68,8 +68,8 @@ public class PlayerMove
     public PlayerMove(string _name, Effect _op, SayBlock[] _text, Reply[] _replys){
         
         // One shared instance is enough because getVal only reads min and max.
-        Effect zer = new Effect(0, 0);
-        constBody(_name, _op, zer, zer, zer, zer, zer, _text, _replys);
+        Effect noEffect = new Effect(0, 0);
+        constBody(_name, _op, noEffect, noEffect, noEffect, noEffect, noEffect, _text, _replys);
     }
 
     /// <summary>
